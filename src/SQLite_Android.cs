@@ -5,6 +5,7 @@ using System.IO;
 using WifiPrison.Droid.Services;
 using WifiPrison.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SQLite_Android))]
 namespace WifiPrison.Droid.Services
 {
     public class SQLite_Android: ISQLite

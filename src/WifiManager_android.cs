@@ -10,6 +10,7 @@ using WifiPrison.Interfaces;
 using WifiPrison.Models;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(WifiManager_android))]
 namespace WifiPrison.Droid.Services
 {
 

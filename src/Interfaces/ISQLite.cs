@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace WifiPrison.Interfaces
+{
+    public interface ISQLite
+    {
+        SQLiteConnection GetConnection();
+    }
+}

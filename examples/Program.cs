@@ -1,5 +1,4 @@
-// Plays the Android host: starts MainActivity on the stand-in device with the access points given as NAME:DBM
-// arguments, then uses the services as the app's shared code would.
+// Plays the Android host with the access points given as NAME:DBM, then uses the services as the shared code would.
 using System;
 using System.Linq;
 using Android.Net.Wifi;

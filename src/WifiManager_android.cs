@@ -79,9 +79,8 @@ namespace WifiPrison.Droid.Services
         public bool IsRoaming()
         {
 
-            // This reports whether mobile data is connected, not whether the device is roaming.
             NetworkInfo mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
-            return mobileInfo.IsConnected;
+            return mobileInfo.IsRoaming;
 
         }
         public string GetWifiExtraInfo()
@@ -140,9 +139,8 @@ namespace WifiPrison.Droid.Services
             {
                 wifi = (WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
                
+                if (wifiReceiver != null) Android.App.Application.Context.UnregisterReceiver(wifiReceiver);
                 wifiReceiver = new WifiReceiver(callback);
-                // A new receiver is registered on each call and none is unregistered here, so
-                // repeated calls can run the callback more than once per scan.
                 Android.App.Application.Context.RegisterReceiver(wifiReceiver, new Android.Content.IntentFilter ("android.net.wifi.SCAN_RESULTS"));
                 wifi.StartScan();
                

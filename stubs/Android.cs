@@ -32,6 +32,7 @@ namespace Android.Content
         public Res.Resources Resources => new Res.Resources(GetType().Assembly);
         public object GetSystemService(string name) => name == WifiService ? wifi : name == "connectivity" ? connectivity : null;
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { receivers.Add((receiver, filter)); return null; }
+        public void UnregisterReceiver(BroadcastReceiver receiver) => receivers.RemoveAll(r => r.Receiver == receiver);
         internal void SendBroadcast(Intent intent)
         {
             foreach (var r in receivers.Where(r => r.Filter.Action == intent.Action).ToList()) r.Receiver.OnReceive(this, intent);
@@ -59,7 +60,7 @@ namespace Android.Content.Res
 namespace Android.Net
 {
     public enum ConnectivityType { Mobile = 0, Wifi = 1 }
-    public class NetworkInfo { public string TypeName; public bool IsConnected; public string ExtraInfo; }
+    public class NetworkInfo { public string TypeName; public bool IsConnected; public string ExtraInfo; public bool IsRoaming; }
     public class ConnectivityManager
     {
         readonly WifiManager wifi;

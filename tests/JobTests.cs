@@ -65,6 +65,26 @@ public class JobTests
     }
 
     [Fact]
+    public void RoamingFollowsTheMobileRoamingFlagNotItsConnection()
+    {
+        var mobile = ((ConnectivityManager)activity.GetSystemService("connectivity")).Mobile;
+        mobile.IsConnected = true;
+        Assert.False(wifi.IsRoaming());
+        mobile.IsRoaming = true;
+        Assert.True(wifi.IsRoaming());
+    }
+
+    [Fact]
+    public void ScanRunsOnlyTheLatestCallbackOnce()
+    {
+        int first = 0, latest = 0;
+        wifi.GetWifiNetworks((s, e) => first++);
+        wifi.GetWifiNetworks((s, e) => latest++);
+        device.StartScan();
+        Assert.Equal((1, 2), (first, latest));
+    }
+
+    [Fact]
     public void DatabaseIsCopiedOnceAndKeepsTheUsersData()
     {
         var home = Directory.CreateTempSubdirectory().FullName;

@@ -80,7 +80,7 @@ namespace WifiPrison.Droid.Services
         {
 
             NetworkInfo mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
-            return mobileInfo.IsRoaming;
+            return mobileInfo != null && mobileInfo.IsRoaming;
 
         }
         public string GetWifiExtraInfo()
@@ -126,7 +126,7 @@ namespace WifiPrison.Droid.Services
         public string GetConnectionType()
         {
             var networkInfo = connectivityManager.ActiveNetworkInfo;
-            return networkInfo.TypeName;
+            return networkInfo?.TypeName;
 
         }
 

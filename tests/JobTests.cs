@@ -57,6 +57,7 @@ public class JobTests
     [Fact]
     public void ConnectionIsMobileUntilWifiJoins()
     {
+        Assert.Null(wifi.GetConnectionType());
         ((ConnectivityManager)activity.GetSystemService("connectivity")).Mobile.IsConnected = true;
         Assert.Equal("MOBILE", wifi.GetConnectionType());
         wifi.ConnectWifi("Home", "secret");
@@ -72,6 +73,8 @@ public class JobTests
         Assert.False(wifi.IsRoaming());
         mobile.IsRoaming = true;
         Assert.True(wifi.IsRoaming());
+        ((ConnectivityManager)activity.GetSystemService("connectivity")).Mobile = null;
+        Assert.False(wifi.IsRoaming());
     }
 
     [Fact]

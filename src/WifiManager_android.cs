@@ -86,8 +86,8 @@ namespace WifiPrison.Droid.Services
         public string GetWifiExtraInfo()
         {
 
-            NetworkInfo mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
-            return mobileInfo.ExtraInfo;
+            NetworkInfo wifiInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
+            return wifiInfo.ExtraInfo;
         }
 
         public bool IsWifiEnabled()

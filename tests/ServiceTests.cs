@@ -9,13 +9,13 @@ using Xamarin.Forms;
 using Xunit;
 
 // Each test starts the app on a new stand-in device, as the example does.
-public class JobTests
+public class ServiceTests
 {
     readonly MainActivity activity = new MainActivity();
     readonly WifiManager device;
     readonly IWifiManager wifi;
 
-    public JobTests()
+    public ServiceTests()
     {
         Android.App.Application.Context = activity;
         device = (WifiManager)activity.GetSystemService("wifi");

@@ -68,12 +68,13 @@ public class ServiceTests
     [Fact]
     public void RoamingFollowsTheMobileRoamingFlagNotItsConnection()
     {
-        var mobile = ((ConnectivityManager)activity.GetSystemService("connectivity")).Mobile;
+        var connectivity = (ConnectivityManager)activity.GetSystemService("connectivity");
+        var mobile = connectivity.Mobile;
         mobile.IsConnected = true;
         Assert.False(wifi.IsRoaming());
         mobile.IsRoaming = true;
         Assert.True(wifi.IsRoaming());
-        ((ConnectivityManager)activity.GetSystemService("connectivity")).Mobile = null;
+        connectivity.Mobile = null;
         Assert.False(wifi.IsRoaming());
     }
 
